@@ -77,7 +77,7 @@ static string joinCsv(const Row &cells)
 static string num(double value)
 {
     char buf[64];
-    snprintf(buf, sizeof buf, "%g", value);
+    snprintf(buf, sizeof buf, "%.10g", value);
     return buf;
 }
 
@@ -376,4 +376,155 @@ EXPORT int64_t pyOrderAdapter_SendReplaceForeignFOrder(uintptr_t obj, const char
                                                        const char *, int OrderQty, const char *)
 {
     return replaceOrder(order(obj), UDD, OrderID, Price, OrderQty);
+}
+
+// ---------------------------------------------------------------- account queries
+
+typedef vector<std::pair<string, string>> QueryParam;
+
+struct QueryResult {
+    string text;
+};
+
+EXPORT uintptr_t pyOrderAdapter_CreateQueryParam() { return (uintptr_t) new QueryParam(); }
+
+EXPORT void pyOrderAdapter_FreeQueryParam(uintptr_t obj) { delete (QueryParam *)obj; }
+
+EXPORT void pyOrderAdapter_AddQueryParam(uintptr_t obj, const char *name, const char *value)
+{
+    ((QueryParam *)obj)->push_back(std::make_pair(string(name), string(value)));
+}
+
+// The text is UTF-8 for either encoding value.
+EXPORT const char *pyOrderAdapter_GetStringFromQueryResult(uintptr_t obj, int encoding)
+{
+    return ((QueryResult *)obj)->text.c_str();
+}
+
+EXPORT void pyOrderAdapter_FreeQueryResult(uintptr_t obj) { delete (QueryResult *)obj; }
+
+static uintptr_t result(const string &text) { return (uintptr_t) new QueryResult{text}; }
+
+static string param(uintptr_t query_param, const char *name)
+{
+    for (const std::pair<string, string> &p : *(QueryParam *)query_param)
+        if (p.first == name)
+            return p.second;
+    return "";
+}
+
+enum QueryKind { ORDERS, FILLS, POSITIONS, MARGIN };
+static const std::set<string> STOCK = {"tse", "otc"}, FUTURES = {"fut", "opt"}, FOREIGN_STOCK = {"fstk"};
+static const char *NOT_LOGGED_ON = "not logged on";
+
+// Answers a query from the adapter's own orders and fills of the markets given, for the account
+// whose number is the cust_id parameter: a header line and one line per record.
+static uintptr_t query(uintptr_t obj, uintptr_t query_param, QueryKind kind, const std::set<string> &markets)
+{
+    OrderAdapter *a = order(obj);
+    if (!a->loggedOn)
+        return result(NOT_LOGGED_ON);
+    string cust = param(query_param, "cust_id"), text;
+    if (kind == ORDERS) {
+        text = "OrderID,Market,Symbol,Side,Price,OrderQty,OrderType,Status,FilledQty";
+        for (const Order &o : a->orders)
+            if (o.account == cust && markets.count(o.market))
+                text += "\n" + joinCsv({o.id, o.market, o.symbol, o.side, num(o.price), num(o.qty), o.type,
+                                        o.cancelled ? "cancelled" : o.filled < o.qty ? "open" : "filled",
+                                        num(o.filled)});
+        return result(text);
+    }
+    if (kind == FILLS)
+        text = "OrderID,Symbol,Side,FillPrice,FillQty,FillTime";
+    std::map<string, double> net, value, volume;
+    double bought = 0, sold = 0;
+    for (const Fill &f : a->fills) {
+        if (f.account != cust || !markets.count(f.market))
+            continue;
+        if (kind == FILLS)
+            text += "\n" + joinCsv({f.orderId, f.symbol, f.side, num(f.price), num(f.qty), f.time});
+        bool buy = f.side == "B";
+        net[f.symbol] += buy ? f.qty : -f.qty;
+        value[f.symbol] += f.price * f.qty;
+        volume[f.symbol] += f.qty;
+        (buy ? bought : sold) += f.price * f.qty;
+    }
+    if (kind == POSITIONS) {
+        text = "Symbol,NetQty,AvgFillPrice";
+        for (const std::pair<const string, double> &n : net)
+            text += "\n" + joinCsv({n.first, num(n.second), num(value[n.first] / volume[n.first])});
+    } else if (kind == MARGIN) {
+        text = "BoughtValue,SoldValue,Difference\n" + joinCsv({num(bought), num(sold), num(sold - bought)});
+    }
+    return result(text);
+}
+
+#define QUERY(name, kind, markets) \
+    EXPORT uintptr_t pyOrderAdapter_##name(uintptr_t obj, uintptr_t qp) { return query(obj, qp, kind, markets); }
+QUERY(MakeStockAccountInquriy, POSITIONS, STOCK)
+QUERY(QueryStkOrder, ORDERS, STOCK)
+QUERY(QueryStkMatch, FILLS, STOCK)
+QUERY(QueryFutOrder, ORDERS, FUTURES)
+QUERY(QueryFutMatch, FILLS, FUTURES)
+QUERY(QueryFutUncoverRT, POSITIONS, FUTURES)
+QUERY(QueryMargin, MARGIN, FUTURES)
+QUERY(QueryForeignStockInventory, POSITIONS, FOREIGN_STOCK)
+QUERY(QueryForeignStockOrder, ORDERS, FOREIGN_STOCK)
+QUERY(QueryForeignStockFilled, FILLS, FOREIGN_STOCK)
+
+EXPORT uintptr_t pyOrderAdapter_ChangePassword(uintptr_t obj, uintptr_t query_param)
+{
+    OrderAdapter *a = order(obj);
+    if (!a->loggedOn)
+        return result(NOT_LOGGED_ON);
+    if (param(query_param, "oldpwd") != a->password)
+        return result("the old password is wrong; the password is unchanged");
+    a->password = param(query_param, "newpwd");
+    return result("the password of " + a->id + " changed");
+}
+
+// Foreign-stock data, from foreign.csv: Exchange,Symbol,Name,Currency.
+EXPORT uintptr_t pyOrderAdapter_DownloadForeignStockProductData(uintptr_t obj, uintptr_t query_param,
+                                                                 const char *gzfname_prefix)
+{
+    if (!order(obj)->loggedOn)
+        return result(NOT_LOGGED_ON);
+    string header, keyword = param(query_param, "keyword");
+    vector<Row> rows = readCsv("foreign.csv", &header);
+    string text = header + "\n";
+    int count = 0;
+    for (const Row &row : rows)
+        if (row.size() == 4 && (row[1].find(keyword) != string::npos || row[2].find(keyword) != string::npos)) {
+            text += joinCsv(row) + "\n";
+            count++;
+        }
+    gzFile gz = gzopen(gzfname_prefix, "wb");
+    if (!gz || gzwrite(gz, text.data(), text.size()) != (int)text.size() || gzclose(gz) != Z_OK)
+        return result(string("cannot write ") + gzfname_prefix);
+    return result("wrote " + std::to_string(count) + " rows to " + gzfname_prefix);
+}
+
+// The distinct values of one column of foreign.csv, under its name.
+static uintptr_t foreignColumn(uintptr_t obj, size_t column, const char *name)
+{
+    if (!order(obj)->loggedOn)
+        return result(NOT_LOGGED_ON);
+    std::set<string> values;
+    for (const Row &row : readCsv("foreign.csv"))
+        if (row.size() == 4)
+            values.insert(row[column]);
+    string text = name;
+    for (const string &v : values)
+        text += "\n" + v;
+    return result(text);
+}
+
+EXPORT uintptr_t pyOrderAdapter_DownloadForeignStockCurrencyData(uintptr_t obj, uintptr_t)
+{
+    return foreignColumn(obj, 3, "Currency");
+}
+
+EXPORT uintptr_t pyOrderAdapter_DownloadForeignStockMarketData(uintptr_t obj, uintptr_t)
+{
+    return foreignColumn(obj, 0, "Exchange");
 }
