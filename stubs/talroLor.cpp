@@ -10,6 +10,7 @@
 #include <time.h>
 #include <zlib.h>
 
+#include <algorithm>
 #include <fstream>
 #include <map>
 #include <set>
@@ -45,13 +46,13 @@ static Row splitCsv(const string &line)
     return cells;
 }
 
-// Rows of a CSV file in the data folder, header left out.
-static vector<Row> readCsv(const char *name, string *header = nullptr)
+// Rows of a CSV file in the data folder, its header line (if it has one) left out.
+static vector<Row> readCsv(const char *name, string *header = nullptr, bool headed = true)
 {
     vector<Row> rows;
     std::ifstream in(dataDir() + name);
     string line;
-    bool first = true;
+    bool first = headed;
     while (std::getline(in, line)) {
         if (!line.empty() && line.back() == '\r')
             line.pop_back();
@@ -528,3 +529,222 @@ EXPORT uintptr_t pyOrderAdapter_DownloadForeignStockMarketData(uintptr_t obj, ui
 {
     return foreignColumn(obj, 0, "Exchange");
 }
+
+// ---------------------------------------------------------------- K charts
+
+enum Period { MONTH, WEEK, DAY };
+
+// The first day of the period (a month, a week from Monday to Sunday, a day) of a quote time.
+static string periodStart(const string &time, Period period)
+{
+    struct tm t = {};
+    if (sscanf(time.c_str(), "%d/%d/%d", &t.tm_year, &t.tm_mon, &t.tm_mday) != 3)
+        return "";
+    t.tm_year -= 1900;
+    t.tm_mon -= 1;
+    t.tm_hour = 12;
+    if (period == MONTH)
+        t.tm_mday = 1;
+    time_t day = timegm(&t);
+    gmtime_r(&day, &t);
+    if (period == WEEK) {
+        day -= (time_t)((t.tm_wday + 6) % 7) * 86400;
+        gmtime_r(&day, &t);
+    }
+    char buf[16];
+    strftime(buf, sizeof buf, "%Y/%m/%d", &t);
+    return buf;
+}
+
+// Bars made from the trade rows of quotes.csv, which come in time order.
+static uintptr_t chart(const char *symbol, Period period)
+{
+    string text = "Date,Open,High,Low,Close,Volume", start;
+    double open = 0, high = 0, low = 0, close = 0, volume = 0;
+    for (const Row &row : readCsv("quotes.csv", nullptr, false)) {
+        if (row.size() != 7 || row[0] != "T" || row[2] != symbol)
+            continue;
+        string rowStart = periodStart(row[3], period);
+        double price = atof(row[4].c_str());
+        if (rowStart != start) {
+            if (!start.empty())
+                text += "\n" + joinCsv({start, num(open), num(high), num(low), num(close), num(volume)});
+            start = rowStart;
+            open = high = low = price;
+            volume = 0;
+        }
+        high = std::max(high, price);
+        low = std::min(low, price);
+        close = price;
+        volume += atof(row[5].c_str());
+    }
+    if (!start.empty())
+        text += "\n" + joinCsv({start, num(open), num(high), num(low), num(close), num(volume)});
+    return result(text);
+}
+
+// The stand-in has no corporate-action data, so the adjusted bars are the same bars.
+#define CHART(name, period) \
+    EXPORT uintptr_t pyOrderAdapter_##name(uintptr_t, const char *symbol) { return chart(symbol, period); }
+CHART(GetMKChartData, MONTH)
+CHART(GetWKChartData, WEEK)
+CHART(GetDKChartData, DAY)
+CHART(GetAdjustedMKChartData, MONTH)
+CHART(GetAdjustedWKChartData, WEEK)
+CHART(GetAdjustedDKChartData, DAY)
+
+// ---------------------------------------------------------------- quote side
+
+struct spdContract {
+    double BullPx, BearPx, RefPx, ContractMultiplier, StrikePx;
+    int32_t Market, TradeUnit, DayTrade, WarningStock;
+    bool TradeFlag, IsWarrant;
+    signed char CallPut;
+};
+
+struct spdMsgOrderBook {
+    double BidPrice[5];
+    int32_t BidQty[5];
+    double AskPrice[5];
+    int32_t AskQty[5];
+    double DerivedBidPrice;
+    int32_t DerivedBidQty;
+    double DerivedAskPrice;
+    int32_t DerivedAskQty;
+    bool IsTestMatch;
+};
+
+typedef void (*cbContract)(void *, const char *, const char *, const char *, const char *, const char *,
+                           spdContract *);
+typedef void (*cbComplete)(void *, int);
+typedef void (*cbOrderBook)(void *, const char *, const char *, const char *, spdMsgOrderBook *);
+typedef void (*cbTrade)(void *, const char *, const char *, const char *, double, int, bool);
+
+struct QuoteAdapter {
+    void *user = nullptr;
+    cbVoid onConnected = nullptr, onDisconnected = nullptr;
+    cbLogon onLogon = nullptr;
+    cbContract onContract = nullptr;
+    cbComplete onComplete = nullptr;
+    cbOrderBook onOrderBook = nullptr;
+    cbTrade onTrade = nullptr;
+    string error, host;
+    int port = 0;
+    bool loggedOn = false;
+    std::set<std::pair<string, string>> subscribed;
+};
+
+static QuoteAdapter *quote(uintptr_t obj) { return (QuoteAdapter *)obj; }
+
+EXPORT uintptr_t pyQuoteAdapter_New() { return (uintptr_t) new QuoteAdapter(); }
+
+EXPORT void pyQuoteAdapter_RegEvents(uintptr_t obj, void *user, cbVoid onConnected, cbVoid onDisconnected,
+                                     cbLogon onLogon, cbContract onContract, cbComplete onComplete,
+                                     cbOrderBook onOrderBook, cbTrade onTrade)
+{
+    QuoteAdapter *a = quote(obj);
+    a->user = user;
+    a->onConnected = onConnected;
+    a->onDisconnected = onDisconnected;
+    a->onLogon = onLogon;
+    a->onContract = onContract;
+    a->onComplete = onComplete;
+    a->onOrderBook = onOrderBook;
+    a->onTrade = onTrade;
+}
+
+EXPORT bool pyQuoteAdapter_IsConnected(uintptr_t obj) { return quote(obj)->loggedOn; }
+
+EXPORT const char *pyQuoteAdapter_GetLastErrorMessage(uintptr_t obj) { return quote(obj)->error.c_str(); }
+
+// Sends every row of contracts.csv, then the number of rows sent.
+static void downloadContracts(QuoteAdapter *a)
+{
+    int count = 0;
+    for (const Row &r : readCsv("contracts.csv")) {
+        if (r.size() != 17)
+            continue;
+        spdContract c = {atof(r[5].c_str()), atof(r[6].c_str()), atof(r[7].c_str()), atof(r[8].c_str()),
+                         atof(r[9].c_str()), atoi(r[10].c_str()), atoi(r[11].c_str()), atoi(r[12].c_str()),
+                         atoi(r[13].c_str()), r[14] == "1", r[15] == "1", (signed char)(r[16].empty() ? 0 : r[16][0])};
+        count++;
+        if (a->onContract)
+            a->onContract(a->user, r[0].c_str(), r[1].c_str(), r[2].c_str(), r[3].c_str(), r[4].c_str(), &c);
+    }
+    if (a->onComplete)
+        a->onComplete(a->user, count);
+}
+
+EXPORT bool pyQuoteAdapter_Logon(uintptr_t obj, const char *IP, int Port, const char *ID, const char *Password,
+                                 int DownloadContract)
+{
+    QuoteAdapter *a = quote(obj);
+    if (!*ID || !*Password) {
+        a->error = "ID and password are required";
+        return false;
+    }
+    a->host = IP;
+    a->port = Port;
+    a->loggedOn = true;
+    if (a->onConnected)
+        a->onConnected(a->user);
+    string reply = string("logon of ") + ID + " succeeded";
+    if (a->onLogon)
+        a->onLogon(a->user, true, reply.c_str());
+    if (DownloadContract)
+        downloadContracts(a);
+    return true;
+}
+
+EXPORT void pyQuoteAdapter_DownloadContracts(uintptr_t obj)
+{
+    QuoteAdapter *a = quote(obj);
+    if (!a->loggedOn)
+        a->error = NOT_LOGGED_ON;
+    else
+        downloadContracts(a);
+}
+
+// Remembers the pair and replays its rows of quotes.csv: a book row as OnOrderBook, a trade row as
+// OnTrade.
+EXPORT bool pyQuoteAdapter_Subscribe(uintptr_t obj, const char *Exchange, const char *Symbol)
+{
+    QuoteAdapter *a = quote(obj);
+    if (!a->loggedOn) {
+        a->error = NOT_LOGGED_ON;
+        return false;
+    }
+    vector<Row> rows;
+    for (const Row &row : readCsv("quotes.csv", nullptr, false))
+        if (row.size() >= 7 && row[1] == Exchange && row[2] == Symbol)
+            rows.push_back(row);
+    if (rows.empty()) {
+        a->error = string("no quotes for ") + Exchange + " " + Symbol;
+        return false;
+    }
+    if (!a->subscribed.insert(std::make_pair(string(Exchange), string(Symbol))).second)
+        return true;
+    for (const Row &r : rows) {
+        if (r[0] == "B" && r.size() == 29) {
+            spdMsgOrderBook book;
+            for (int i = 0; i < 5; i++) {
+                book.BidPrice[i] = atof(r[4 + i].c_str());
+                book.BidQty[i] = atoi(r[9 + i].c_str());
+                book.AskPrice[i] = atof(r[14 + i].c_str());
+                book.AskQty[i] = atoi(r[19 + i].c_str());
+            }
+            book.DerivedBidPrice = atof(r[24].c_str());
+            book.DerivedBidQty = atoi(r[25].c_str());
+            book.DerivedAskPrice = atof(r[26].c_str());
+            book.DerivedAskQty = atoi(r[27].c_str());
+            book.IsTestMatch = r[28] == "1";
+            if (a->onOrderBook)
+                a->onOrderBook(a->user, Exchange, Symbol, r[3].c_str(), &book);
+        } else if (r[0] == "T" && r.size() == 7 && a->onTrade) {
+            a->onTrade(a->user, Exchange, Symbol, r[3].c_str(), atof(r[4].c_str()), atoi(r[5].c_str()), r[6] == "1");
+        }
+    }
+    return true;
+}
+
+EXPORT void pyQuoteAdapter_UnsubscribeAll(uintptr_t obj) { quote(obj)->subscribed.clear(); }
