@@ -561,14 +561,17 @@ static uintptr_t chart(const char *symbol, Period period)
 {
     string text = "Date,Open,High,Low,Close,Volume", start;
     double open = 0, high = 0, low = 0, close = 0, volume = 0;
+    auto addBar = [&]() {
+        if (!start.empty())
+            text += "\n" + joinCsv({start, num(open), num(high), num(low), num(close), num(volume)});
+    };
     for (const Row &row : readCsv("quotes.csv", nullptr, false)) {
         if (row.size() != 7 || row[0] != "T" || row[2] != symbol)
             continue;
         string rowStart = periodStart(row[3], period);
         double price = atof(row[4].c_str());
         if (rowStart != start) {
-            if (!start.empty())
-                text += "\n" + joinCsv({start, num(open), num(high), num(low), num(close), num(volume)});
+            addBar();
             start = rowStart;
             open = high = low = price;
             volume = 0;
@@ -578,8 +581,7 @@ static uintptr_t chart(const char *symbol, Period period)
         close = price;
         volume += atof(row[5].c_str());
     }
-    if (!start.empty())
-        text += "\n" + joinCsv({start, num(open), num(high), num(low), num(close), num(volume)});
+    addBar();
     return result(text);
 }
 
