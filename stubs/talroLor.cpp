@@ -134,6 +134,8 @@ static OrderAdapter *order(uintptr_t obj) { return (OrderAdapter *)obj; }
 
 EXPORT uintptr_t pyOrderAdapter_New() { return (uintptr_t) new OrderAdapter(); }
 
+EXPORT void pyOrderAdapter_Delete(uintptr_t obj) { delete order(obj); }
+
 EXPORT void pyOrderAdapter_RegEvents(uintptr_t obj, void *user, cbVoid onConnected, cbVoid onDisconnected,
                                      cbLogon onLogon, cbNewOrReplace onNew, cbCancel onCancel,
                                      cbNewOrReplace onReplace, cbReject onReject, cbFill onFill)
@@ -639,6 +641,8 @@ struct QuoteAdapter {
 static QuoteAdapter *quote(uintptr_t obj) { return (QuoteAdapter *)obj; }
 
 EXPORT uintptr_t pyQuoteAdapter_New() { return (uintptr_t) new QuoteAdapter(); }
+
+EXPORT void pyQuoteAdapter_Delete(uintptr_t obj) { delete quote(obj); }
 
 EXPORT void pyQuoteAdapter_RegEvents(uintptr_t obj, void *user, cbVoid onConnected, cbVoid onDisconnected,
                                      cbLogon onLogon, cbContract onContract, cbComplete onComplete,

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace talroLor
 {
-    public class spdOrderAPI
+    public class spdOrderAPI : IDisposable
     {
         // cb functions
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -218,10 +218,8 @@ namespace talroLor
             // If the handle target were not an spdOrderAPI the cast yields null and the next line
             // throws inside a native callback.
             spdOrderAPI c = h.Target as spdOrderAPI;
-            // The public delegate field is invoked without a null check, so every ev field must be
-            // assigned before the native object can fire this event, otherwise a
-            // NullReferenceException is raised on the native callback thread.
-            c.evOnConnected();
+            // An unassigned ev field means nobody is listening, and the native event is dropped.
+            c.evOnConnected?.Invoke();
         }
         /* Event - OnSpeedyDisconnected  */
         cbOnOrderDisconnected cbOnDisconnected = new cbOnOrderDisconnected(OnSpeedyDisconnected);
@@ -229,7 +227,7 @@ namespace talroLor
         {
             GCHandle h = (GCHandle)user_defined;
             spdOrderAPI c = h.Target as spdOrderAPI;
-            c.evOnDisconnected();
+            c.evOnDisconnected?.Invoke();
         }
         /* Event - OnSpeedyLogonResponse */
         cbOnOrderLogonResponse cbOnLogon = new cbOnOrderLogonResponse(OnSpeedyLogonResponse);
@@ -237,7 +235,7 @@ namespace talroLor
         {
             GCHandle h = (GCHandle)user_defined;
             spdOrderAPI c = h.Target as spdOrderAPI;
-            c.evOnLogonResponse(isLogonOK, replyMsg);
+            c.evOnLogonResponse?.Invoke(isLogonOK, replyMsg);
         }
         /* Event - OnSpeedyReplyNewOrder */
         cbOnOrderReplyNewOrder cbOnNewOrder = new cbOnOrderReplyNewOrder(OnSpeedyReplyNewOrder);
@@ -246,7 +244,7 @@ namespace talroLor
         {
             GCHandle h = (GCHandle)user_defined;
             spdOrderAPI c = h.Target as spdOrderAPI;
-            c.evOnNewOrder(nid, UDD, Symbol, Price, Side, OrderQty, OrderType, TimeinForce, OrderID);
+            c.evOnNewOrder?.Invoke(nid, UDD, Symbol, Price, Side, OrderQty, OrderType, TimeinForce, OrderID);
         }
         /* Event - OnSpeedyReplyCancelOrder */
         cbOnOrderReplyCancelOrder cbOnCancelOrder = new cbOnOrderReplyCancelOrder(OnSpeedyReplyCancelOrder);
@@ -255,7 +253,7 @@ namespace talroLor
         {
             GCHandle h = (GCHandle)user_defined;
             spdOrderAPI c = h.Target as spdOrderAPI;
-            c.evOnOrderCanceled(nid, UDD, Symbol, Price, Side, OrderID);
+            c.evOnOrderCanceled?.Invoke(nid, UDD, Symbol, Price, Side, OrderID);
         }
         /* Event - OnSpeedyReplyReplaceOrder */
         cbOnOrderReplyReplaceOrder cbOnReplaceOrder = new cbOnOrderReplyReplaceOrder(OnSpeedyReplyReplaceOrder);
@@ -264,7 +262,7 @@ namespace talroLor
         {
             GCHandle h = (GCHandle)user_defined;
             spdOrderAPI c = h.Target as spdOrderAPI;
-            c.evOnOrderReplaced(nid, UDD, Symbol, Price, Side, OrderQty, OrderType, TimeInForce, OrderID);
+            c.evOnOrderReplaced?.Invoke(nid, UDD, Symbol, Price, Side, OrderQty, OrderType, TimeInForce, OrderID);
         }
         /* Event - OnSpeedyRejectOrder */
         cbOnOrderRejectOrder cbOnRejectOrder = new cbOnOrderRejectOrder(OnSpeedyRejectOrder);
@@ -272,7 +270,7 @@ namespace talroLor
         {
             GCHandle h = (GCHandle)user_defined;
             spdOrderAPI c = h.Target as spdOrderAPI;
-            c.evOnOrderRejected(nid, UDD, ActionFrom, ErrCode, ErrMsg);
+            c.evOnOrderRejected?.Invoke(nid, UDD, ActionFrom, ErrCode, ErrMsg);
         }
         /* Event - OnSpeedyOrderFill */
         cbOnOrderFill cbOnFilled = new cbOnOrderFill(OnSpeedyOrderFill);
@@ -280,14 +278,14 @@ namespace talroLor
         {
             GCHandle h = (GCHandle)user_defined;
             spdOrderAPI c = h.Target as spdOrderAPI;
-            c.evOnOrderFilled(nid, UDD, OrderID, ReportSeq, FillPrice, FillQty, FillTime);
+            c.evOnOrderFilled?.Invoke(nid, UDD, OrderID, ReportSeq, FillPrice, FillQty, FillTime);
         }
         #endregion
 
         #region "Event Callbacks"
         /// <summary>
-        /// Public delegate fields that the static callbacks invoke directly; they must be non-null
-        /// before any event arrives.
+        /// Public delegate fields that the static callbacks invoke; an event whose field is null is
+        /// dropped.
         /// </summary>
         public OnOrderConnected evOnConnected;
         public OnOrderDisconnected evOnDisconnected;
@@ -325,8 +323,19 @@ namespace talroLor
             self = GCHandle.Alloc(this);
             // Registration happens last, after both the native object and the handle exist,
             // because callbacks receive the handle and route through it; the ev fields are still
-            // unassigned at this point, so the caller must set them before connecting.
+            // unassigned at this point, so the caller sets them before connecting.
             pyOrderAdapter_RegEvents(orderObj, (IntPtr)self, cbOnConnected, cbOnDisconnected, cbOnLogon, cbOnNewOrder, cbOnCancelOrder, cbOnReplaceOrder, cbOnRejectOrder, cbOnFilled);
+        }
+        /// <summary>
+        /// Deletes the native adapter and frees the handle, so this object can be collected; no
+        /// other call may follow.
+        /// </summary>
+        public void Dispose()
+        {
+            if (!self.IsAllocated) return;
+            pyOrderAdapter_Delete(orderObj);
+            orderObj = UIntPtr.Zero;
+            self.Free();
         }
         public bool EnableMEGACA(string pfx_path, string pfx_id, string pfx_pwd)
         {

@@ -69,7 +69,7 @@ namespace talroLor
     /// object as the user-defined pointer, which every static callback turns back into the
     /// instance.
     /// </summary>
-    public class spdQuoteAPI
+    public class spdQuoteAPI : IDisposable
     {
         /// <summary>
         /// The delegates are held in instance fields so they live as long as this object; a
@@ -85,8 +85,8 @@ namespace talroLor
         private cbQuoteOnContractDownloadComplete cb_oncomplete = OnBraderiaContractDownloadComplete;
 
         /// <summary>
-        /// Native adapter handle, set once in the constructor and passed to every call. Nothing in
-        /// the shown code deletes it or frees the GCHandle.
+        /// Native adapter handle, set once in the constructor and passed to every call. Dispose
+        /// deletes it and frees the GCHandle.
         /// </summary>
         private UIntPtr quoteObj = UIntPtr.Zero;
         /// <summary>
@@ -455,6 +455,17 @@ namespace talroLor
             self = GCHandle.Alloc(this);
             pyQuoteAdapter_RegEvents(quoteObj, (IntPtr)self, cb_connected, cb_disconnected, cb_onlogon,
                 cb_oncontract, cb_oncomplete, cb_onorderbook, cb_ontrade);
+        }
+        /// <summary>
+        /// Deletes the native adapter and frees the handle, so this object can be collected; no
+        /// other call may follow.
+        /// </summary>
+        public void Dispose()
+        {
+            if (!self.IsAllocated) return;
+            pyQuoteAdapter_Delete(quoteObj);
+            quoteObj = UIntPtr.Zero;
+            self.Free();
         }
         public bool IsConnected()
         {

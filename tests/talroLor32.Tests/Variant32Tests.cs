@@ -1,11 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace talroLor32.Tests
 {
     /// <summary>
-    /// 001_talroLor's own classes against the stand-in built as libtalroLor.dll.so. Its order
-    /// callbacks invoke the ev fields without a null check, so every one is assigned.
+    /// 001_talroLor's own classes against the stand-in built as libtalroLor.dll.so.
     /// </summary>
     public class Variant32Tests
     {
@@ -35,6 +36,34 @@ namespace talroLor32.Tests
             talroLor.spdOrderAPI api = LoggedOnOrderAPI();
             long nid = api.SendNewOrderEx("tse", "u", "2330", 600, "B", 2, "M", "R", "N", "A", "0");
             Assert.Equal(new[] { $"New {nid} u 2330 600 B 2 M R O000001", $"Fill {nid} u O000001 1 600 2" }, events);
+        }
+
+        [Fact]
+        public void Events_WithoutAHandler_AreDropped()
+        {
+            using talroLor.spdOrderAPI api = new talroLor.spdOrderAPI();
+            api.evOnOrderFilled = (nid, udd, id, seq, price, qty, time) => events.Add($"Fill {nid}");
+            api.Connect("localhost", 56789, 10);
+            api.LogonProxy("A123456789", "pw", "1234567");
+            api.SetAccount("TWSE", "7000", "1234567");
+            long nid = api.SendNewOrderEx("tse", "u", "2330", 600, "B", 2, "M", "R", "N", "A", "0");
+            Assert.Equal(new[] { $"Fill {nid}" }, events);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WeakReference DisposedOrderAPI()
+        {
+            talroLor.spdOrderAPI api = new talroLor.spdOrderAPI();
+            api.Dispose();
+            return new WeakReference(api);
+        }
+
+        [Fact]
+        public void Dispose_LetsTheOrderAPIBeCollected()
+        {
+            WeakReference api = DisposedOrderAPI();
+            GC.Collect();
+            Assert.False(api.IsAlive);
         }
 
         [Fact]
