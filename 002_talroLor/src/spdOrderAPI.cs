@@ -9,7 +9,7 @@ namespace talroLor
 	/// Managed wrapper around one native order adapter. It forwards calls through P/Invoke and
 	/// turns native callbacks into the delegate fields below.
 	/// </summary>
-	public class spdOrderAPI
+	public class spdOrderAPI : IDisposable
 	{
 		/// <summary>
 		/// Holds the GCHandle whose IntPtr goes to the native adapter as user_defined, so the
@@ -328,6 +328,18 @@ namespace talroLor
 			// delegate order here must match the parameter order of pyOrderAdapter_RegEvents
 			// exactly, because the native side tells them apart by position, not by type.
 			pyOrderAdapter_RegEvents(orderObj, (IntPtr)self, cbOnConnected, cbOnDisconnected, cbOnLogon, cbOnNewOrder, cbOnCancelOrder, cbOnReplaceOrder, cbOnRejectOrder, cbOnFilled);
+		}
+
+		/// <summary>
+		/// Deletes the native adapter and frees the handle, so this object can be collected. No
+		/// other call may follow.
+		/// </summary>
+		public void Dispose()
+		{
+			if (!self.IsAllocated) return;
+			pyOrderAdapter_Delete(orderObj);
+			orderObj = UIntPtr.Zero;
+			self.Free();
 		}
 
 		public string GetLastErrorMsg()

@@ -11,7 +11,7 @@ namespace talroLor
     /// callbacks, and a GCHandle to this object is passed as user_defined so each callback can find
     /// its wrapper again.
     /// </summary>
-    public class spdQuoteAPI
+    public class spdQuoteAPI : IDisposable
     {
         /// <summary>
         /// 報價連線成功時到訪
@@ -446,7 +446,7 @@ namespace talroLor
 
         /// <summary>
         /// This handle is a normal, non-pinned handle. It keeps this object alive and lets it be
-        /// found again from the IntPtr, and because it is never freed the object can never be
+        /// found again from the IntPtr, and until Dispose frees it the object can never be
         /// collected.
         /// </summary>
         System.Runtime.InteropServices.GCHandle self;  //此物件的指標傳遞給dll, 以便dll 指回此物件
@@ -470,6 +470,18 @@ namespace talroLor
             pyQuoteAdapter_RegEvents(quoteObj, (IntPtr)self, this.cb_connected, this.cb_disconnected,
                                      this.cb_onlogon, this.cb_oncontract,
                                      this.cb_oncomplete, this.cb_onorderbook, this.cb_ontrade);
+        }
+
+        /// <summary>
+        /// Deletes the native adapter and frees the handle, so this object can be collected. No
+        /// other call may follow.
+        /// </summary>
+        public void Dispose()
+        {
+            if (!self.IsAllocated) return;
+            pyQuoteAdapter_Delete(quoteObj);
+            quoteObj = UIntPtr.Zero;
+            self.Free();
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace talroLor.Tests
@@ -14,6 +16,22 @@ namespace talroLor.Tests
             File.Delete(pfx);
             Assert.False(s.Api.EnableMEGACA(pfx, "A123456789", "pwd"));
             Assert.Contains(pfx, s.Api.GetLastErrorMsg());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WeakReference DisposedOrderAPI()
+        {
+            spdOrderAPI api = OrderSession.LoggedOn().Api;
+            api.Dispose();
+            return new WeakReference(api);
+        }
+
+        [Fact]
+        public void Dispose_LetsTheOrderAPIBeCollected()
+        {
+            WeakReference api = DisposedOrderAPI();
+            GC.Collect();
+            Assert.False(api.IsAlive);
         }
 
         [Fact]
