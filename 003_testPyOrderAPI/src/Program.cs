@@ -200,8 +200,9 @@ namespace testPyOrderAPI {
                 Console.Write(" 0:Quit ->");
                 string str = Console.ReadLine();
                 str = str.TrimEnd('\n', '\r');
-                // Numbers outside 0 to 25 match no branch and simply show the menu again.
-                int test_func = Convert.ToInt32(str);
+                // Numbers outside 0 to 25 match no branch and simply show the menu again, as does
+                // text that is no number.
+                if (!int.TryParse(str, out int test_func)) continue;
 
                 if (test_func == 1) {
                     Console.Write("[Market] (fut:futures opt:options tse:stock otc:otc_stock) ->");
@@ -241,7 +242,11 @@ namespace testPyOrderAPI {
                     // A return value of 0 means the request was not sent. Any other value is the
                     // request ID that the reply handlers receive as nid. Rejections from the
                     // server arrive later through OnOrderReject.
-                    long nReqID = orderAPI.SendNewOrderEx(Market, "1A2B34C", Symbol, Convert.ToDouble(Price), Side, Convert.ToInt32(Quantity),
+                    if (!double.TryParse(Price, out double dPrice) || !int.TryParse(Quantity, out int nQty)) {
+                        Console.WriteLine("Price and Quantity must be numbers.");
+                        continue;
+                    }
+                    long nReqID = orderAPI.SendNewOrderEx(Market, "1A2B34C", Symbol, dPrice, Side, nQty,
                                             OrderType, TimeInForce, TadingSession, PositionEffect, TWSEOrdTyp);
 
                     // if error
@@ -279,7 +284,11 @@ namespace testPyOrderAPI {
 
                     // The cancel call takes no quantity. The order is identified by the OrderID
                     // that was echoed back in OnReplyNewOrder.
-                    long nReqID = orderAPI.SendCancelOrderEx(Market, "testUDD_Cancel", Symbol, Convert.ToDouble(Price), Side, OrderID, TadingSession, TWSEOrdTyp);
+                    if (!double.TryParse(Price, out double dPrice)) {
+                        Console.WriteLine("Price must be a number.");
+                        continue;
+                    }
+                    long nReqID = orderAPI.SendCancelOrderEx(Market, "testUDD_Cancel", Symbol, dPrice, Side, OrderID, TadingSession, TWSEOrdTyp);
 
 
                     // if error
@@ -327,7 +336,11 @@ namespace testPyOrderAPI {
 
                     // The argument order here differs from SendNewOrderEx: OrderID comes before
                     // Side, and Price comes after Side.
-                    long nReqID = orderAPI.SendReplaceOrderEx(Market, "testUDD_Replace", Symbol, OrderID, Side, Convert.ToDouble(Price), Convert.ToInt32(Quantity),
+                    if (!double.TryParse(Price, out double dPrice) || !int.TryParse(Quantity, out int nQty)) {
+                        Console.WriteLine("Price and Quantity must be numbers.");
+                        continue;
+                    }
+                    long nReqID = orderAPI.SendReplaceOrderEx(Market, "testUDD_Replace", Symbol, OrderID, Side, dPrice, nQty,
                                             OrderType, TimeInForce, TadingSession, TWSEOrdTyp);
 
 
@@ -395,8 +408,12 @@ namespace testPyOrderAPI {
                     // The foreign order call takes a separate StopPrice. Conversion of that input
                     // happens before the call, so it must also be a valid number even for order
                     // types that have no stop.
-                    long nReqID = orderAPI.SendNewForeignOrder(Exchange, "1A2B34C", Symbol, Convert.ToDouble(Price), Convert.ToDouble(StopPrice),
-                        Side, Convert.ToInt32(Quantity), OrderType, TimeInForce, Currency, ExecInst);
+                    if (!double.TryParse(Price, out double dPrice) || !double.TryParse(StopPrice, out double dStopPrice) || !int.TryParse(Quantity, out int nQty)) {
+                        Console.WriteLine("Price, StopPrice and Quantity must be numbers.");
+                        continue;
+                    }
+                    long nReqID = orderAPI.SendNewForeignOrder(Exchange, "1A2B34C", Symbol, dPrice, dStopPrice,
+                        Side, nQty, OrderType, TimeInForce, Currency, ExecInst);
 
 
                     // if error
