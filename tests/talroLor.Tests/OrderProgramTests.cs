@@ -10,7 +10,7 @@ namespace talroLor.Tests
         {
             string dir = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(dir, "A123456789.pfx"), "certificate");
-            using var p = Programs.Start("003_testPyOrderAPI", "testPyOrderAPI", dir);
+            using var p = Programs.Start("testPyOrderAPI", "testPyOrderAPI", dir);
             p.StandardInput.Write("1\ntse\n2330\n600\n1\nB\nL\nR\nN\nA\n0\n0\n");
             p.StandardInput.Close();
             string output = p.StandardOutput.ReadToEnd();

@@ -99,7 +99,7 @@ namespace talroLor.Tests
         [Fact]
         public void QuoteConsole_PrintsTheBookAndTradesOf2330()
         {
-            using var p = Programs.Start("004_testPyQuoteAPI", "testPyQuoteAPI", System.IO.Path.GetTempPath());
+            using var p = Programs.Start("testPyQuoteAPI", "testPyQuoteAPI", System.IO.Path.GetTempPath());
             List<string> lines = new List<string>();
             Task reading = Task.Run(() =>
             {

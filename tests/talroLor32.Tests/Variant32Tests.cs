@@ -6,7 +6,7 @@ using Xunit;
 namespace talroLor32.Tests
 {
     /// <summary>
-    /// 001_talroLor's own classes against the stand-in built as libtalroLor.dll.so.
+    /// talroLor32's own classes against the stand-in built as libtalroLor.dll.so.
     /// </summary>
     public class Variant32Tests
     {
