@@ -23,31 +23,31 @@ namespace talroLor
 		/// would corrupt the stack on return.
 		/// </summary>
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderConnected(IntPtr user_deined);
+		internal delegate void cbOnOrderConnected(IntPtr user_defined);
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderDisconnected(IntPtr user_deined);
+		internal delegate void cbOnOrderDisconnected(IntPtr user_defined);
 		/// <summary>
 		/// LPStr string arguments are copied into managed strings before the handler runs, so
 		/// handlers may keep them after the callback returns.
 		/// </summary>
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderFill(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string OrderID, [MarshalAs(UnmanagedType.I4)] int ReportSeq, Double FillPrice, [MarshalAs(UnmanagedType.I4)] int FillQty, [MarshalAs(UnmanagedType.LPStr)] string FillTime);
+		internal delegate void cbOnOrderFill(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string OrderID, [MarshalAs(UnmanagedType.I4)] int ReportSeq, Double FillPrice, [MarshalAs(UnmanagedType.I4)] int FillQty, [MarshalAs(UnmanagedType.LPStr)] string FillTime);
 		/// <summary>
 		/// The bool is marshalled as one byte, the same as the I1 return values below. Without the
 		/// attribute, interop would assume a 4-byte Win32 BOOL.
 		/// </summary>
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderLogonResponse(IntPtr user_deined, [MarshalAs(UnmanagedType.I1)]bool isLogonOK, [MarshalAs(UnmanagedType.LPStr)]string replyMsg);
+		internal delegate void cbOnOrderLogonResponse(IntPtr user_defined, [MarshalAs(UnmanagedType.I1)]bool isLogonOK, [MarshalAs(UnmanagedType.LPStr)]string replyMsg);
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderRejectOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string ActionFrom, [MarshalAs(UnmanagedType.LPStr)] string ErrCode, [MarshalAs(UnmanagedType.LPStr)] string ErrMsg);
+		internal delegate void cbOnOrderRejectOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string ActionFrom, [MarshalAs(UnmanagedType.LPStr)] string ErrCode, [MarshalAs(UnmanagedType.LPStr)] string ErrMsg);
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderReplyCancelOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.U8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD,
+		internal delegate void cbOnOrderReplyCancelOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.U8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD,
 			[MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderReplyNewOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol,
+		internal delegate void cbOnOrderReplyNewOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol,
 			double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.I4)] int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeinForce, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		internal delegate void cbOnOrderReplyReplaceOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol,
+		internal delegate void cbOnOrderReplyReplaceOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] Int64 nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol,
 			double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.I4)] int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeInForce, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
 
 		//---- order API ----
@@ -77,7 +77,7 @@ namespace talroLor
 			[MarshalAs(UnmanagedType.LPStr)] string Symbol, Double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, int OrderQty,
 			[MarshalAs(UnmanagedType.LPStr)] string OrderType,
 			[MarshalAs(UnmanagedType.LPStr)] string TimeInForce,
-			[MarshalAs(UnmanagedType.LPStr)] string TadingSesstion,
+			[MarshalAs(UnmanagedType.LPStr)] string TradingSession,
 			[MarshalAs(UnmanagedType.LPStr)] string PositionEffect,
 			[MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType
 			);
@@ -100,7 +100,7 @@ namespace talroLor
 		internal extern static Int64 pyOrderAdapter_SendCancelOrderEx(
 			UIntPtr Obj, [MarshalAs(UnmanagedType.LPStr)] string Market, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol,
 			Double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.LPStr)] string OrderID,
-			[MarshalAs(UnmanagedType.LPStr)] string TadingSesstion,
+			[MarshalAs(UnmanagedType.LPStr)] string TradingSession,
 			[MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType
 			);
 		[DllImport("talroLor_64.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
@@ -120,7 +120,7 @@ namespace talroLor
 			[MarshalAs(UnmanagedType.LPStr)] string Side, Double Price, int OrderQty,
 			[MarshalAs(UnmanagedType.LPStr)] string OrderType,
 			[MarshalAs(UnmanagedType.LPStr)] string TimeInForce,
-			[MarshalAs(UnmanagedType.LPStr)] string TadingSesstion,
+			[MarshalAs(UnmanagedType.LPStr)] string TradingSession,
 			[MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType
 			);
 		[DllImport("talroLor_64.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
@@ -132,11 +132,11 @@ namespace talroLor
 			[MarshalAs(UnmanagedType.LPStr)] string OrderType
 			);
 		/// <summary>
-		/// The user_define pointer is stored natively and handed back unchanged in every callback.
+		/// The user_defined pointer is stored natively and handed back unchanged in every callback.
 		/// </summary>
 		[DllImport("talroLor_64.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
 		internal extern static void pyOrderAdapter_RegEvents(
-			UIntPtr Obj, IntPtr user_define,
+			UIntPtr Obj, IntPtr user_defined,
 			cbOnOrderConnected PtrOnConnected,
 			cbOnOrderDisconnected PtrOnDisconnected,
 			cbOnOrderLogonResponse PtrOnLogonResponse,

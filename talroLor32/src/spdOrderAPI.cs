@@ -8,33 +8,33 @@ namespace talroLor
     {
         // cb functions
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderConnected(IntPtr user_deined);
+        internal delegate void cbOnOrderConnected(IntPtr user_defined);
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderDisconnected(IntPtr user_deined);
+        internal delegate void cbOnOrderDisconnected(IntPtr user_defined);
         /// <summary>
         /// Fill report for an order; nid is the same 64-bit id returned by the Send methods, and
         /// ReportSeq numbers the fill reports.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderFill(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string OrderID, [MarshalAs(UnmanagedType.I4)] int ReportSeq, double FillPrice, [MarshalAs(UnmanagedType.I4)] int FillQty, [MarshalAs(UnmanagedType.LPStr)] string FillTime);
+        internal delegate void cbOnOrderFill(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string OrderID, [MarshalAs(UnmanagedType.I4)] int ReportSeq, double FillPrice, [MarshalAs(UnmanagedType.I4)] int FillQty, [MarshalAs(UnmanagedType.LPStr)] string FillTime);
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderLogonResponse(IntPtr user_deined, [MarshalAs(UnmanagedType.I1)] bool isLogonOK, [MarshalAs(UnmanagedType.LPStr)] string replyMsg);
+        internal delegate void cbOnOrderLogonResponse(IntPtr user_defined, [MarshalAs(UnmanagedType.I1)] bool isLogonOK, [MarshalAs(UnmanagedType.LPStr)] string replyMsg);
         /// <summary>
         /// Rejection of a new, cancel or replace request; ActionFrom tells which request the error
         /// belongs to.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderRejectOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string ActionFrom, [MarshalAs(UnmanagedType.LPStr)] string ErrCode, [MarshalAs(UnmanagedType.LPStr)] string ErrMsg);
+        internal delegate void cbOnOrderRejectOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string ActionFrom, [MarshalAs(UnmanagedType.LPStr)] string ErrCode, [MarshalAs(UnmanagedType.LPStr)] string ErrMsg);
         /// <summary>
         /// The order id is marshalled as U8 into a signed long here while the other callbacks use
         /// I8; values above long.MaxValue would appear negative.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderReplyCancelOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.U8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol,  double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
+        internal delegate void cbOnOrderReplyCancelOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.U8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol,  double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderReplyNewOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.I4)] int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeinForce, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
+        internal delegate void cbOnOrderReplyNewOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.I4)] int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeinForce, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        internal delegate void cbOnOrderReplyReplaceOrder(IntPtr user_deined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.I4)] int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeInForce, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
+        internal delegate void cbOnOrderReplyReplaceOrder(IntPtr user_defined, [MarshalAs(UnmanagedType.I8)] long nid, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.I4)] int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeInForce, [MarshalAs(UnmanagedType.LPStr)] string OrderID);
 
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace talroLor
 
         [DllImport("talroLor.dll", CallingConvention = CallingConvention.Cdecl)]
         static extern long pyOrderAdapter_SendNewOrderEx(UIntPtr Obj, [MarshalAs(UnmanagedType.LPStr)] string Market, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeInForce, 
-            [MarshalAs(UnmanagedType.LPStr)] string TadingSesstion, [MarshalAs(UnmanagedType.LPStr)] string PositionEffect, [MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType);
+            [MarshalAs(UnmanagedType.LPStr)] string TradingSession, [MarshalAs(UnmanagedType.LPStr)] string PositionEffect, [MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType);
 
         [DllImport("talroLor.dll", CallingConvention = CallingConvention.Cdecl)]
         static extern long pyOrderAdapter_SendNewForeignOrder(UIntPtr Obj, [MarshalAs(UnmanagedType.LPStr)] string Exchange, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, double StopPrice, [MarshalAs(UnmanagedType.LPStr)] string Side, int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeInForce, 
@@ -85,7 +85,7 @@ namespace talroLor
 
         [DllImport("talroLor.dll", CallingConvention = CallingConvention.Cdecl)]
         static extern long pyOrderAdapter_SendCancelOrderEx(UIntPtr Obj, [MarshalAs(UnmanagedType.LPStr)] string Market, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, double Price, [MarshalAs(UnmanagedType.LPStr)] string Side, [MarshalAs(UnmanagedType.LPStr)] string OrderID, 
-            [MarshalAs(UnmanagedType.LPStr)] string TadingSesstion, [MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType);
+            [MarshalAs(UnmanagedType.LPStr)] string TradingSession, [MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType);
 
 
         [DllImport("talroLor.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -98,7 +98,7 @@ namespace talroLor
 
         [DllImport("talroLor.dll", CallingConvention = CallingConvention.Cdecl)]
         static extern long pyOrderAdapter_SendReplaceOrderEx(UIntPtr Obj, [MarshalAs(UnmanagedType.LPStr)] string Market, [MarshalAs(UnmanagedType.LPStr)] string UDD, [MarshalAs(UnmanagedType.LPStr)] string Symbol, [MarshalAs(UnmanagedType.LPStr)] string OrderID, [MarshalAs(UnmanagedType.LPStr)] string Side,
-            double Price, int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeInForce, [MarshalAs(UnmanagedType.LPStr)] string TadingSesstion, [MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType);
+            double Price, int OrderQty, [MarshalAs(UnmanagedType.LPStr)] string OrderType, [MarshalAs(UnmanagedType.LPStr)] string TimeInForce, [MarshalAs(UnmanagedType.LPStr)] string TradingSession, [MarshalAs(UnmanagedType.LPStr)] string TWSEOrdType);
 
 
         [DllImport("talroLor.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -112,7 +112,7 @@ namespace talroLor
         /// which is why the caller keeps them in fields.
         /// </summary>
         [DllImport("talroLor.dll", CallingConvention = CallingConvention.Cdecl)]
-        static extern void pyOrderAdapter_RegEvents(UIntPtr Obj, IntPtr user_define, cbOnOrderConnected PtrOnConnected, cbOnOrderDisconnected PtrOnDisconnected, cbOnOrderLogonResponse PtrOnLogonResponse, cbOnOrderReplyNewOrder PtrOnReplyNewOrder, cbOnOrderReplyCancelOrder PtrOnReplyCancelOrder, cbOnOrderReplyReplaceOrder PtrOnReplyReplaceOrder, cbOnOrderRejectOrder PtrOnRejectOrder, cbOnOrderFill PtrOnFill);
+        static extern void pyOrderAdapter_RegEvents(UIntPtr Obj, IntPtr user_defined, cbOnOrderConnected PtrOnConnected, cbOnOrderDisconnected PtrOnDisconnected, cbOnOrderLogonResponse PtrOnLogonResponse, cbOnOrderReplyNewOrder PtrOnReplyNewOrder, cbOnOrderReplyCancelOrder PtrOnReplyCancelOrder, cbOnOrderReplyReplaceOrder PtrOnReplyReplaceOrder, cbOnOrderRejectOrder PtrOnRejectOrder, cbOnOrderFill PtrOnFill);
 
         /// <summary>
         /// Returns a pointer to a native string that is read but not freed here, so the native

@@ -228,8 +228,8 @@ namespace testPyOrderAPI {
                     TimeInForce = TimeInForce.TrimEnd('\n', '\r');
 
                     Console.Write("[TadingSession] (N:普通 I:盤中零股 O:盤後零股 A:盤後定價) ->");
-                    string TadingSession = Console.ReadLine();
-                    TadingSession = TadingSession.TrimEnd('\n', '\r');
+                    string TradingSession = Console.ReadLine();
+                    TradingSession = TradingSession.TrimEnd('\n', '\r');
 
                     Console.Write("[PositionEffect] (A:Auto(證券用A、期貨自動) D:DayTrade(期貨當沖)) ->");
                     string PositionEffect = Console.ReadLine();
@@ -247,7 +247,7 @@ namespace testPyOrderAPI {
                         continue;
                     }
                     long nReqID = orderAPI.SendNewOrderEx(Market, "1A2B34C", Symbol, dPrice, Side, nQty,
-                                            OrderType, TimeInForce, TadingSession, PositionEffect, TWSEOrdTyp);
+                                            OrderType, TimeInForce, TradingSession, PositionEffect, TWSEOrdTyp);
 
                     // if error
                     if (nReqID == 0) {
@@ -273,11 +273,11 @@ namespace testPyOrderAPI {
                     // input has been read. It is still applied before the value is used in the
                     // cancel call.
                     Console.Write("[TadingSession] (N:普通 I:盤中零股 O:盤後零股 A:盤後定價) ->");
-                    string TadingSession = Console.ReadLine();
+                    string TradingSession = Console.ReadLine();
                     Console.Write("[OrderID] ->");
                     string OrderID = Console.ReadLine();
                     OrderID = OrderID.TrimEnd('\n', '\r');
-                    TadingSession = TadingSession.TrimEnd('\n', '\r');
+                    TradingSession = TradingSession.TrimEnd('\n', '\r');
                     Console.Write("[TWSEOrdTyp] (空白:期貨下單 0:證券一般 3:證券融資 4:證券融劵 A:證券當沖) ->");
                     string TWSEOrdTyp = Console.ReadLine();
                     TWSEOrdTyp = TWSEOrdTyp.TrimEnd('\n', '\r');
@@ -288,7 +288,7 @@ namespace testPyOrderAPI {
                         Console.WriteLine("Price must be a number.");
                         continue;
                     }
-                    long nReqID = orderAPI.SendCancelOrderEx(Market, "testUDD_Cancel", Symbol, dPrice, Side, OrderID, TadingSession, TWSEOrdTyp);
+                    long nReqID = orderAPI.SendCancelOrderEx(Market, "testUDD_Cancel", Symbol, dPrice, Side, OrderID, TradingSession, TWSEOrdTyp);
 
 
                     // if error
@@ -323,8 +323,8 @@ namespace testPyOrderAPI {
                     TimeInForce = TimeInForce.TrimEnd('\n', '\r');
 
                     Console.Write("[TadingSession] (N:普通 I:盤中零股 O:盤後零股 A:盤後定價) ->");
-                    string TadingSession = Console.ReadLine();
-                    TadingSession = TadingSession.TrimEnd('\n', '\r');
+                    string TradingSession = Console.ReadLine();
+                    TradingSession = TradingSession.TrimEnd('\n', '\r');
 
                     Console.Write("[PositionEffect] (A:Auto(證券用A、期貨自動) D:DayTrade(期貨當沖)) ->");
                     string PositionEffect = Console.ReadLine();
@@ -341,7 +341,7 @@ namespace testPyOrderAPI {
                         continue;
                     }
                     long nReqID = orderAPI.SendReplaceOrderEx(Market, "testUDD_Replace", Symbol, OrderID, Side, dPrice, nQty,
-                                            OrderType, TimeInForce, TadingSession, TWSEOrdTyp);
+                                            OrderType, TimeInForce, TradingSession, TWSEOrdTyp);
 
 
                     // if error
