@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 
 namespace talroLor
 {
@@ -346,9 +345,7 @@ namespace talroLor
 		{
 			// The message memory is owned by the native adapter and is only copied here, never
 			// freed.
-			IntPtr resp = pyOrderAdapter_GetLastErrorMessage(orderObj);
-			string str = Marshal.PtrToStringAnsi(resp);
-			return str;
+			return Marshal.PtrToStringAnsi(pyOrderAdapter_GetLastErrorMessage(orderObj));
 		}
 
 

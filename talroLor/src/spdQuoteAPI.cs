@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Runtime.InteropServices;
 
 
@@ -345,8 +344,8 @@ namespace talroLor
             string callput = "None";
             // CallPut arrives as a signed byte, so it is compared with the ASCII code of 'C' or
             // 'P'. Any other value, such as zero for non-options, becomes "None".
-            if (Contract.CallPut == Encoding.ASCII.GetBytes("C")[0]) callput = "Call";
-            else if (Contract.CallPut == Encoding.ASCII.GetBytes("P")[0]) callput = "Put";
+            if (Contract.CallPut == 'C') callput = "Call";
+            else if (Contract.CallPut == 'P') callput = "Put";
 
             ContractInfo info = new ContractInfo();
             info.Exchange = Exchange;
@@ -405,9 +404,7 @@ namespace talroLor
         {
             // The native side owns the returned pointer, and PtrToStringAnsi copies it into a
             // managed string. A null pointer gives a null result.
-            IntPtr errmsg = pyQuoteAdapter_GetLastErrorMessage(quoteObj);
-            string str = Marshal.PtrToStringAnsi(errmsg);
-            return str;
+            return Marshal.PtrToStringAnsi(pyQuoteAdapter_GetLastErrorMessage(quoteObj));
         }
 
         /// <summary>
@@ -449,7 +446,7 @@ namespace talroLor
         /// found again from the IntPtr, and until Dispose frees it the object can never be
         /// collected.
         /// </summary>
-        System.Runtime.InteropServices.GCHandle self;  //此物件的指標傳遞給dll, 以便dll 指回此物件
+        GCHandle self;  //此物件的指標傳遞給dll, 以便dll 指回此物件
         /// <summary>
         /// The native adapter is identified by this number, and every wrapper method passes it
         /// through. Per the native comment, zero means creation failed, and the wrapper never

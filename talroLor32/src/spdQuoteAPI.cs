@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using System.Text;
 namespace talroLor
 {
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
@@ -286,8 +285,8 @@ namespace talroLor
                 string callput = "None";
                 // CallPut is a single signed byte compared with the ASCII codes of "C" and "P".
                 // Any other byte gives None.
-                if (Contract.CallPut == Encoding.ASCII.GetBytes("C")[0]) callput = "Call";
-                else if (Contract.CallPut == Encoding.ASCII.GetBytes("P")[0]) callput = "Put";
+                if (Contract.CallPut == 'C') callput = "Call";
+                else if (Contract.CallPut == 'P') callput = "Put";
 
                 ContractInfo contract = new ContractInfo
                 {
