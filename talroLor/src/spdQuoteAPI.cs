@@ -169,8 +169,8 @@ namespace talroLor
         internal static extern UIntPtr pyQuoteAdapter_New();  //創建新的quoteadapter 實例，回到編號; return 0 代表參數錯誤
 
         /// <summary>
-        /// The native instance is released only through this call, and this class never calls it,
-        /// so an adapter and the GCHandle to this object live for as long as the process does.
+        /// The native instance is released only through this call, which Dispose makes before it
+        /// frees the GCHandle to this object.
         /// </summary>
         [DllImport("talroLor_64.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
         internal static extern void pyQuoteAdapter_Delete(UIntPtr obj);  //依實例編號刪除實例物件
